@@ -1,0 +1,126 @@
+using com.mivenia.framework;
+using com.mivenia;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace com.mivenia.framework
+{
+    /// <summary>Provides a user control for displaying an image</summary>
+    [DefaultEvent("Paint")]
+    public sealed partial class ImageControl : UserControl
+    {
+        public static bool HideCheckBoxes { get; set; }
+
+        /// <summary>
+        ///  Sets the key down event
+        /// </summary>
+        public delegate void KeyDownEvent(KeyEventArgs e);
+        /// <summary>
+        /// Consumes the key down event of the ImageControl
+        /// </summary>
+        public event KeyDownEvent ImageKeyDown;
+
+        private IContainer components;
+        private Timer timer1;
+        private CheckBox checkBoxPhoto;
+        private string folder = "";
+        private bool visible;
+        private bool loaded;
+        private readonly ToolTip toolTip1;
+        private string tooltip;
+        private LightBox parentContainer;
+        private static bool placeHolder = false;
+        private static Color backgroundColor;
+        private static int defaultImageSize = 200;
+        /// <summary>
+        /// Each read builds and initializes a new control, so two reads never return the same
+        /// instance. It also sets the shared placeholder flag.
+        /// </summary>
+        public static ImageControl Placeholder { get { ImageControl placeholder = new ImageControl { IsPlaceholder = true }; placeholder.Initialize(); return placeholder; } }
+        /// <summary>
+        /// Color.Empty is ignored, so the previous colour stays. A new colour is stored and, if a
+        /// LightBox instance exists, passed on to it.
+        /// </summary>
+        public static Color BackgroundColor { get { return backgroundColor; } set { if (value == Color.Empty) return; backgroundColor = value; if (LightBox.INSTANCE != null) LightBox.INSTANCE.SetBackgroundColor(value); } }
+        public static int DefaultImageSize
+        {
+            get => defaultImageSize; set
+            {
+                // The LightBox width is updated first, then the stored default, so both end up
+                // with the same value.
+                if (LightBox.INSTANCE != null)
+                    LightBox.INSTANCE.ImgWidth = value;
+                defaultImageSize = value;
+            }
+        }
+        public Image Image { get { return loadImage; } set { loadImage = value; } }
+
+        private Image loadImage;
+        /// <summary>
+        /// The flag behind this property is static, so setting it on one control changes it for
+        /// every ImageControl. Turning it on clears the path and image; turning it off restores
+        /// neither.
+        /// </summary>
+        public bool IsPlaceholder { get { return placeHolder; } set { if (placeHolder != value) { placeHolder = value; if (placeHolder) { this.ImagePath = null; this.Image = null; } } } }
+        private bool loading;
+
+        private bool hasBeenRestored;
+        /// <summary>
+        /// The control can be restored only when both saved canvas sizes are positive. For example,
+        /// 640 by 0 cannot be restored.
+        /// </summary>
+        public bool CanBeRestored { get { return restoreCanvasWidth > 0 && restoreCanvasHeight > 0; } }
+        private static int horizontalMargin, verticalMargin;
+        public static int HorizontalMargin { get { return horizontalMargin; } set { horizontalMargin = value; } }
+        public static int VerticalMargin { get { return verticalMargin; } set { verticalMargin = value; } }
+        private int restoreCanvasWidth;
+        private int restoreCanvasHeight;
+        private int restoreColumn;
+        private bool restoreIsSelected;
+        private bool restoreIsCompletelyVisible;
+
+        private string underlyingImagePath = "";
+        private bool initialized;
+        public string ImagePath
+        {
+            get
+            {
+                return underlyingImagePath;
+            }
+            set
+            {
+                underlyingImagePath = value;
+                // The checkbox caption comes from ImageFileName, which is set separately. The path
+                // itself is never parsed here.
+                this.checkBoxPhoto.Text = ImageFileName;
+                // The checkbox is shown only when the control is not a placeholder and
+                // HideCheckBoxes is false.
+                this.checkBoxPhoto.Visible = !(placeHolder || HideCheckBoxes);
+                if (placeHolder)
+                    this.toolTip1.SetToolTip(this.checkBoxPhoto, null);
+                else
+                    this.toolTip1.SetToolTip(this.checkBoxPhoto, underlyingImagePath);
+                tooltip = underlyingImagePath;
+            }
+        }
+        public bool IsThumbnail { get; set; }
+        public string ToolTip { get; set; }
+        /// <summary>
+        /// Checked and CheckState are both set so the two never disagree.
+        /// </summary>
+        public bool IsSelected { get { return this.checkBoxPhoto.Checked; } set { this.checkBoxPhoto.Checked = value; this.checkBoxPhoto.CheckState = value ? CheckState.Checked : CheckState.Unchecked; } }
+        public bool IsActive { get; set; }
+        public int ColumnIndex { get; set; }
+        public int RowIndex { get; set; }
+        public int GridIndex { get; set; }
+        public bool IsCompletelyVisible { get; set; }
+        public bool IsPartlyVisible { get; set; }
+        /// <summary>
+        /// True when the control is at least partly on screen.
+        /// </summary>
+        public bool IsVisible => IsCompletelyVisible || IsPartlyVisible;
+        public string ImageFileName { get; set; }
+        bool IsHovered { get; set; }
+    }
+}
