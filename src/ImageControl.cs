@@ -1,5 +1,6 @@
 using com.mivenia.framework;
 using com.mivenia;
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -50,7 +51,7 @@ namespace com.mivenia.framework
                 // The LightBox width is updated first, then the stored default, so both end up
                 // with the same value.
                 if (LightBox.INSTANCE != null)
-                    LightBox.INSTANCE.ImgWidth = value;
+                    LightBox.INSTANCE.ImageSize = value;
                 defaultImageSize = value;
             }
         }
@@ -122,5 +123,108 @@ namespace com.mivenia.framework
         public bool IsVisible => IsCompletelyVisible || IsPartlyVisible;
         public string ImageFileName { get; set; }
         bool IsHovered { get; set; }
+
+        public ImageControl()
+        {
+            components = new Container();
+            toolTip1 = new ToolTip(components);
+            checkBoxPhoto = new CheckBox { Dock = DockStyle.Bottom, AutoEllipsis = true };
+            checkBoxPhoto.CheckedChanged += (sender, e) => parentContainer?.UpdateSelection();
+            checkBoxPhoto.MouseEnter += (sender, e) => OnMouseEnter(e);
+            Controls.Add(checkBoxPhoto);
+            Margin = Padding.Empty;
+            DoubleBuffered = true;
+        }
+
+        public void Initialize()
+        {
+            SetImageSize(DefaultImageSize);
+            BackColor = BackgroundColor;
+            parentContainer = LightBox.INSTANCE;
+            initialized = true;
+        }
+
+        /// <summary>
+        /// Sizes the control for an image of the given size and drops the thumbnail, so that it is
+        /// read again at the new size when the control is next painted.
+        /// </summary>
+        internal void SetImageSize(int size)
+        {
+            Size = new Size(size + 2 * HorizontalMargin, size + 2 * VerticalMargin + checkBoxPhoto.Height);
+            loadImage?.Dispose();
+            loadImage = null;
+            loaded = false;
+            Invalidate();
+        }
+
+        /// <summary>
+        /// The thumbnail is read on the first paint, so only images that are shown are read.
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            Rectangle frame = new Rectangle(HorizontalMargin + 2, VerticalMargin + 2, Width - 2 * HorizontalMargin - 5, Height - 2 * VerticalMargin - checkBoxPhoto.Height - 5);
+            if (!loaded && !loading)
+                LoadThumbnail(Rectangle.Inflate(frame, -2, -2).Size);
+            using (Pen pen = IsActive ? new Pen(SystemColors.Highlight, 3) : IsHovered ? new Pen(SystemColors.HotTrack, 3) : new Pen(Color.Gray))
+                e.Graphics.DrawRectangle(pen, frame);
+            if (loadImage != null)
+                e.Graphics.DrawImage(loadImage, frame.X + (frame.Width - loadImage.Width) / 2 + 1, frame.Y + (frame.Height - loadImage.Height) / 2 + 1, loadImage.Width, loadImage.Height);
+        }
+
+        private void LoadThumbnail(Size fit)
+        {
+            loading = true;
+            try
+            {
+                using (Image image = Image.FromFile(ImagePath))
+                {
+                    double scale = Math.Min((double)fit.Width / image.Width, (double)fit.Height / image.Height);
+                    loadImage = new Bitmap(image, Math.Max(1, (int)(image.Width * scale)), Math.Max(1, (int)(image.Height * scale)));
+                }
+            }
+            catch (Exception)
+            {
+                // A file that cannot be read leaves an empty frame.
+                loadImage = null;
+            }
+            loading = false;
+            loaded = true;
+        }
+
+        protected override void OnMouseEnter(EventArgs e)
+        {
+            base.OnMouseEnter(e);
+            IsHovered = true;
+            Invalidate();
+            parentContainer?.HoverImage(this);
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            base.OnMouseLeave(e);
+            IsHovered = false;
+            Invalidate();
+        }
+
+        /// <summary>
+        /// Keys pressed while this control or its check box has the focus go to ImageKeyDown first.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            KeyEventArgs args = new KeyEventArgs(keyData);
+            ImageKeyDown?.Invoke(args);
+            return args.Handled || base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                loadImage?.Dispose();
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
     }
 }

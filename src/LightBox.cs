@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using com.mivenia.framework.Properties;
@@ -181,8 +183,7 @@ namespace com.mivenia.framework
         private Button button13;
         private Button button14;
         /// <summary>
-        /// Backing fields. The auto-properties with the same names have their own storage, so a
-        /// write to one side does not show up on the other.
+        /// Backing fields of the properties with the same names.
         /// </summary>
         private bool disableTooltips;
         private bool isReactivating;
@@ -252,72 +253,94 @@ namespace com.mivenia.framework
         /// In some situations showing the tooltips does not make sense. For example in TileBuilder where there is no Query, we don't want to show tooltips. Another example is
         /// during Mark Maintenance
         /// </summary>
-        public bool DisableTooltips { get; set; }
+        public bool DisableTooltips { get => disableTooltips; set => disableTooltips = value; }
 
         /// <summary>
-        /// Auto-property with its own storage, separate from the isReactivating field.
+        /// Backed by the isReactivating field.
         /// </summary>
-        private bool IsReactivating { get; set; }
+        private bool IsReactivating { get => isReactivating; set => isReactivating = value; }
 
         /// <summary>
         /// When jumping from page to page using CheckPages, sometimes the destination row is placed somewhere in the middle (in theory it could be in the last row), like in the middle
         /// of the visible range, in order for the user to make it seem as if they didn't leave the LightBox. The number of rows between the destination row and the top is what we call
         /// the RowOffset.
         /// </summary>
-        public int RowOffset { get; set; }
+        public int RowOffset { get => rowOffset; set => rowOffset = value; }
 
         /// <summary>
         /// The number of images already loaded into the ImageBox.
         /// </summary>
-        public int CountLoadedImages { get; }
+        public int CountLoadedImages => grid.CountLoadedImages;
 
         /// <summary>
         /// The number of images displaced given a certain Query Result.
         /// </summary>
-        public int CountImagesInFlowLayoutPanel { get; }
+        public int CountImagesInFlowLayoutPanel => flowLayoutPanel.Controls.Count;
 
         /// <summary>
         /// This LightBox is used for certain Forms, without being attached to a Query. Examples are ApplyTemplate, ApplyColorProfile, MultipleImageSelect, AddReferenceImageSet.
         /// </summary>
-        public bool IsAttachedToQuery { get; }
+        public bool IsAttachedToQuery => imageProvider != null;
 
         /// <summary>
         /// When the scrollbar has been pushed to a spot where it has to load images that are not loaded yet, it calls the method indirectly loadImageBoxRows to ask
         /// the query for more images
         /// </summary>
-        public ProvideImageHandler ImageProvider { get; set; }
+        public ProvideImageHandler ImageProvider
+        {
+            get => imageProvider;
+            set
+            {
+                imageProvider = value;
+                countImagesExpectedFromQuery = 0;
+                LoadImageBoxRows();
+            }
+        }
 
         private Mode ImageMode { get; set; }
 
         /// <summary>
         /// WHen the parent-query is executed this indicates how many images we expect from the parent
         /// </summary>
-        private int CountImagesExpectedFromQuery { get; set; }
+        private int CountImagesExpectedFromQuery { get => countImagesExpectedFromQuery; set => countImagesExpectedFromQuery = value; }
 
         /// <summary>
-        /// Get-only auto-property with no initializer, so it keeps its default of 0 unless the
-        /// constructor sets it.
+        /// How many images one call of ImageProvider asks for; set by the constructor.
         /// </summary>
         public int VirtualImageWindowSize { get; }
 
         /// <summary>
         /// Any image that is presently selected
         /// </summary>
-        public IEnumerable<string> SelectedImageFileNames { get; }
+        public IEnumerable<string> SelectedImageFileNames => SelectedImages.Select(image => image.ImagePath);
 
         private Panel LightBoxPanel { get; }
 
-        public int ImageSize { get; set; }
+        public int ImageSize
+        {
+            get => imageSize;
+            set
+            {
+                if (value == imageSize)
+                    return;
+                imageSize = value;
+                using (new Suspension(flowLayoutPanel.SuspendLayout, flowLayoutPanel.ResumeLayout))
+                    foreach (ImageControl image in imageControls)
+                        image.SetImageSize(value);
+                CheckPages();
+                ImageSizeChanged?.Invoke(value);
+            }
+        }
 
         /// <summary>
         /// The number of rows of images in the LightBox
         /// </summary>
-        public int CountRows { get; set; }
+        public int CountRows { get => countRows; set => countRows = value; }
 
         /// <summary>
         /// The number of columns of images in the LightBox
         /// </summary>
-        public int CountColumns { get; set; }
+        public int CountColumns { get => countColumns; set => countColumns = value; }
 
         /// <summary>
         /// The number of PageMarks calculated from the current size and location of the LightBox
@@ -327,13 +350,13 @@ namespace com.mivenia.framework
         /// <summary>
         /// the total of all images loaded into the underlying grid.
         /// </summary>
-        public int CountImages { get; set; }
+        public int CountImages { get => countImages; set => countImages = value; }
 
-        public int CountRowsCompletelyVisible { get; set; }
+        public int CountRowsCompletelyVisible { get => countRowsCompletelyVisible; set => countRowsCompletelyVisible = value; }
 
-        public int CountRowsPartlyVisible { get; set; }
+        public int CountRowsPartlyVisible { get => countRowsPartlyVisible; set => countRowsPartlyVisible = value; }
 
-        public int CountRowsVisible { get; }
+        public int CountRowsVisible => countRowsCompletelyVisible + countRowsPartlyVisible;
 
         /// <summary>
         /// Private setter; the value is reported to clients together with the other counts in
@@ -341,28 +364,42 @@ namespace com.mivenia.framework
         /// </summary>
         public int CountImagesPerPage { get; private set; }
 
-        public int CountRowsPerPage { get; }
+        public int CountRowsPerPage => Math.Max(1, countRowsCompletelyVisible);
 
-        public int MaxLoadedRowIndex { get; }
+        public int MaxLoadedRowIndex => grid.CountRows - 1;
 
         /// <summary>
         /// The lowest pagenumber of any image in the ActiveImageRow
         /// </summary>
-        public int CurrentPageNumberMin { get; }
+        public int CurrentPageNumberMin => CurrentPage.NumberMin;
 
         /// <summary>
         /// The highest pagenumber of any image in the ActiveImageRow
         /// </summary>
-        public int CurrentPageNumberMax { get; }
+        public int CurrentPageNumberMax => CurrentPage.NumberMax;
 
-        public Page CurrentPage { get; }
+        /// <summary>
+        /// The page of the first completely visible image, or the last page once the last image is
+        /// completely visible.
+        /// </summary>
+        public Page CurrentPage => new Page(countImages == 0 ? 0 : LastImage.IsCompletelyVisible ? CountPages : (FirstCompletelyVisibleImage ?? FirstImage).GridIndex / CountImagesPerPage + 1, CountImagesPerPage, countImages);
 
         /// <summary>
         /// Number of Selected images. Usually this value is, of course, placed for better access into a local int.
         /// </summary>
-        public int CountSelectedImages { get; set; }
+        public int CountSelectedImages
+        {
+            get => countSelectedImages;
+            set
+            {
+                if (value == countSelectedImages)
+                    return;
+                countSelectedImages = value;
+                CountSelectedImagesChanged?.Invoke(value);
+            }
+        }
 
-        public int CountVisibleImages { get; }
+        public int CountVisibleImages => Images.Count(image => image.IsVisible);
 
         /// <summary>
         /// When the first few positions of the grid do not form a complete row, the have to be leftwardned
@@ -388,7 +425,7 @@ namespace com.mivenia.framework
         /// <summary>
         /// All images in the grid
         /// </summary>
-        private IEnumerable<ImageControl> Images { get; }
+        private IEnumerable<ImageControl> Images => imageControls;
 
         /// <summary>
         /// All images in the grid in reverse order
@@ -398,22 +435,22 @@ namespace com.mivenia.framework
         /// <summary>
         /// All selected images in the grid
         /// </summary>
-        private IEnumerable<ImageControl> SelectedImages { get; }
+        private IEnumerable<ImageControl> SelectedImages => Images.Where(image => image.IsSelected);
 
         /// <summary>
         /// By definition the top left corner of the grid.
         /// </summary>
-        private ImageControl FirstImage { get; }
+        private ImageControl FirstImage => imageControls.FirstOrDefault();
 
         /// <summary>
         /// The first image in the Grid that is completely shown, as opposed to the first image image in Grid.
         /// </summary>
-        private ImageControl FirstCompletelyVisibleImage { get; }
+        private ImageControl FirstCompletelyVisibleImage => Images.FirstOrDefault(image => image.IsCompletelyVisible);
 
         /// <summary>
         /// As opposed to FirstImage, we want IsVisible to be True
         /// </summary>
-        private ImageControl FirstVisibleImage { get; }
+        private ImageControl FirstVisibleImage => Images.FirstOrDefault(image => image.IsVisible);
 
         /// <summary>
         /// All visible images in the grid in reverse order
@@ -422,7 +459,7 @@ namespace com.mivenia.framework
 
         private ImageControl LastVisibleImage { get; }
 
-        private ImageControl LastImage { get; }
+        private ImageControl LastImage => imageControls.LastOrDefault();
 
         private IEnumerable<ImageControl> CompletelyVisibleImages { get; }
 
@@ -437,27 +474,27 @@ namespace com.mivenia.framework
         /// <summary>
         /// Whether or not the Image that is presently highlighted has an image to its left at all.
         /// </summary>
-        private bool ActiveImageHasLeftImage { get; }
+        private bool ActiveImageHasLeftImage => activeImageControl != null && activeImageControl.ColumnIndex > 1;
 
-        private ImageControl ActiveImageLeftImage { get; }
+        private ImageControl ActiveImageLeftImage => ActiveImageHasLeftImage ? grid[activeImageControl.RowIndex, activeImageControl.ColumnIndex - 1] : null;
 
-        private bool ActiveImageHasRightImage { get; }
+        private bool ActiveImageHasRightImage => activeImageControl != null && activeImageControl != grid[activeImageControl.RowIndex].LastImage;
 
-        private ImageControl ActiveImageRightImage { get; }
+        private ImageControl ActiveImageRightImage => ActiveImageHasRightImage ? grid[activeImageControl.RowIndex, activeImageControl.ColumnIndex + 1] : null;
 
-        private bool ActiveImageHasTopImage { get; }
+        private bool ActiveImageHasTopImage => activeImageControl != null && activeImageControl.RowIndex > 0;
 
-        private ImageControl ActiveImageTopImage { get; }
+        private ImageControl ActiveImageTopImage => ActiveImageHasTopImage ? grid[activeImageControl.RowIndex - 1, activeImageControl.ColumnIndex] : null;
 
         /// <summary>
         /// The image reached by wrapping from the active image into the row above it.
         /// </summary>
-        private ImageControl ActiveImageTopContinuationImage { get; }
+        private ImageControl ActiveImageTopContinuationImage => ActiveImageHasTopImage ? grid[activeImageControl.RowIndex - 1].LastImage : null;
 
         /// <summary>
         /// The image reached by wrapping from the active image into the row below it.
         /// </summary>
-        private ImageControl ActiveImageBottomContinuationImage { get; }
+        private ImageControl ActiveImageBottomContinuationImage => activeImageControl != null && activeImageControl.RowIndex < MaxLoadedRowIndex ? grid[activeImageControl.RowIndex + 1].FirstImage : null;
 
         /// <summary>
         /// True when the image above the active image exists but is scrolled out of view.
@@ -467,55 +504,74 @@ namespace com.mivenia.framework
         /// <summary>
         /// Active image has a bottom image
         /// </summary>
-        private bool ActiveImageHasBottomImage { get; }
+        private bool ActiveImageHasBottomImage => activeImageControl != null && activeImageControl.RowIndex < MaxLoadedRowIndex && grid[activeImageControl.RowIndex + 1].LastImage.ColumnIndex >= activeImageControl.ColumnIndex;
 
-        private ImageControl ActiveImageBottomImage { get; }
+        private ImageControl ActiveImageBottomImage => ActiveImageHasBottomImage ? grid[activeImageControl.RowIndex + 1, activeImageControl.ColumnIndex] : null;
 
         private bool ActiveImageHasInvisibleBottomImage { get; }
 
-        public int CurrentRowIndex { get; }
+        public int CurrentRowIndex => activeImageControl?.RowIndex ?? 0;
 
-        public int CurrentColumnIndex { get; }
+        public int CurrentColumnIndex => activeImageControl?.ColumnIndex ?? 0;
 
         /// <summary>
         /// The Active image is the one hovered by the user (If there is no hover, this value will be set to the first visible image, upon the first redraw).
         /// The active image is the immediate subject for all moving and detail activity)
         /// </summary>
-        public ImageControl ActiveImageControl { get; set; }
+        public ImageControl ActiveImageControl
+        {
+            get => activeImageControl;
+            set
+            {
+                if (value == activeImageControl)
+                    return;
+                if (activeImageControl != null)
+                {
+                    activeImageControl.IsActive = false;
+                    activeImageControl.Invalidate();
+                }
+                activeImageControl = value;
+                if (value == null)
+                    return;
+                value.IsActive = true;
+                value.Invalidate();
+                ActiveImageChanged?.Invoke(value.GridIndex + 1);
+            }
+        }
 
         /// <summary>
         /// Sometimes you want the Tooltip not to display the Image Name, as such as Page Marks, where you assign a page for Page Calculation, and such.
         /// </summary>
-        public ConvertImageToolTip ImageTooltipConverter { get; set; }
+        public ConvertImageToolTip ImageTooltipConverter { get => imageTooltipConverter; set => imageTooltipConverter = value; }
 
         /// <summary>
         /// Null if the LightBox isn't opened in DetailBehavior.ImageSelect-mode .
         /// </summary>
-        public SingleImageSelectedHandler OneImageSelectedHandler { get; set; }
+        public SingleImageSelectedHandler OneImageSelectedHandler { get => oneImageSelectedHandler; set => oneImageSelectedHandler = value; }
 
         /// <summary>
         /// Null if the LightBox isn't opened in single image QHO mode. A boolean is returned, where true means there are images yet
         /// to be ingested, or begin ingested from the query handed over. In QHO mode you typically want to have the button that
         /// represents this specific control disabled if there are no more images to be QHO'ed
         /// </summary>
-        public QueryHandoverHandler QueryHandedOverHandler { get; set; }
+        public QueryHandoverHandler QueryHandedOverHandler { get => queryHandedOverHandler; set => queryHandedOverHandler = value; }
 
         /// <summary>
         /// We usually want to fire this event when in QueryHandedOverHandler and the user presses the button that represents this
         /// DetailBehavior.SingleImageHandOver-mode. Note that unlike OneImageSelectedHandler, the username can't pass itself as the ReturnValue, but expects
         /// CurrentImageFileName to be set true and called before DoHandover
         /// </summary>
-        public SingleImageHandoverHandler SingleImageHandedOverHandler { get; set; }
+        public SingleImageHandoverHandler SingleImageHandedOverHandler { get => singleImageHandedOverHandler; set => singleImageHandedOverHandler = value; }
 
         /// <summary>
         /// The LightBox, if opened in image-accept mode, will will call back with the selected Image and trigger this event. When in page-accept-mode ManyImageAcceptedHandler must accompany this delegate.
         /// </summary>
-        public SingleImageAcceptedHandler OneImageAcceptedHandler { get; set; }
+        public SingleImageAcceptedHandler OneImageAcceptedHandler { get => oneImageAcceptedHandler; set => oneImageAcceptedHandler = value; }
 
         /// <summary>
         /// The LightBox, if opened in page-accept-mode, will will call back with the selected Images and trigger this event.
         /// </summary>
-        public MultipleImagesAcceptedHandler ManyImageAcceptedHandler { get; set; }
+        public MultipleImagesAcceptedHandler ManyImageAcceptedHandler { get => manyImageAcceptedHandler; set => manyImageAcceptedHandler = value; }
 
         /// <summary>
         /// Defaults to false
@@ -532,25 +588,442 @@ namespace com.mivenia.framework
         /// the LightBox has to be kept alive even after a single image has been selected (Template Building). Here you send it a
         /// signal that it may close even if it has been launched with the option CloseOnAccept = false.
         /// </summary>
-        public bool CloseOnAccept { get; set; }
+        public bool CloseOnAccept { get => closeOnAccept; set => closeOnAccept = value; }
 
         /// <summary>
         /// If the user settles temporarily on an image in QHO mode, while the round trip between client and server isn't complete. Here we can a Filename, so that if
         /// the user accepts, that will be the chosen one.
         /// </summary>
-        public string Current { get; set; }
+        public string Current
+        {
+            get => current;
+            set
+            {
+                current = value;
+                if (value != null && indexByFileName.TryGetValue(value, out int index))
+                    currentIndex = index;
+            }
+        }
 
         /// <summary>
         /// Either QH-one-image, or Image Select Mode
         /// </summary>
-        public bool SingleImage { get; }
+        public bool SingleImage => oneImageSelectedHandler != null || singleImageHandedOverHandler != null;
 
         /// <summary>
-        /// Get-only with no initializer, so it stays false unless the constructor sets it.
+        /// Whether Navigate can move from Current to the image before it.
         /// </summary>
-        public bool HasPreviousImage { get; }
+        public bool HasPreviousImage => currentIndex > 0;
 
-        public bool HasNextImage { get; }
+        public bool HasNextImage => currentIndex < imageControls.Count - 1;
+
+        /// <summary>
+        /// The LightBox created last; ImageControl reaches its LightBox through it.
+        /// </summary>
+        public static LightBox INSTANCE { get; private set; }
+
+        /// <summary>
+        /// The AddImageScope that covers the image set the FolderScanner is adding.
+        /// </summary>
+        private AddImageScope addImageSetScope;
+
+        /// <summary>
+        /// The page number last reported by PagesChanged.
+        /// </summary>
+        private int lastPageNumber;
+
+        public LightBox()
+        {
+            INSTANCE = this;
+            indexByFileName = new Dictionary<string, int>();
+            fileNameByIndex = new Dictionary<int, string>();
+            imageControls = new List<ImageControl>();
+            fileNames = new List<string>();
+            imageSize = ImageControl.DefaultImageSize;
+            countColumns = 1;
+            grid = new LightBoxGrid(this, countColumns);
+            VirtualImageWindowSize = 8;
+            components = new Container();
+            toolTip = new ToolTip(components);
+            // The panel scrolls; the flow layout panel inside it is sized by CheckPages to the
+            // columns and rows of the grid, so that it wraps exactly where the grid does.
+            lightBoxPanel = new Panel { Dock = DockStyle.Fill, AutoScroll = true };
+            flowLayoutPanel = new FlowLayoutPanel { Margin = Padding.Empty };
+            lightBoxPanel.Resize += (sender, e) =>
+            {
+                if (isResizing)
+                    return;
+                isResizing = true;
+                CheckPages();
+                isResizing = false;
+            };
+            lightBoxPanel.Scroll += (sender, e) => OnScrolled();
+            lightBoxPanel.MouseWheel += (sender, e) => OnScrolled();
+            lightBoxPanel.MouseDown += OnSelectionMouseDown;
+            lightBoxPanel.MouseMove += OnSelectionMouseMove;
+            lightBoxPanel.MouseUp += OnSelectionMouseUp;
+            flowLayoutPanel.MouseDown += OnSelectionMouseDown;
+            flowLayoutPanel.MouseMove += OnSelectionMouseMove;
+            flowLayoutPanel.MouseUp += OnSelectionMouseUp;
+            lightBoxPanel.Controls.Add(flowLayoutPanel);
+            Controls.Add(lightBoxPanel);
+            folderScanner = new FolderScanner(this);
+            folderScanner.AddImageSetStarted += () => Invoke(new VoidMethodDelegate(() => addImageSetScope = new AddImageScope(this, true)));
+            folderScanner.AddImageSetImageAdded += imageFileName => Invoke(new DelegateAddImage(AddImage), imageFileName, false);
+            folderScanner.AddImageSetFinished2 += () => Invoke(new VoidMethodDelegate(() => addImageSetScope.Dispose()));
+        }
+
+        /// <summary>
+        /// Adds the image files of a folder in name order on a background thread. A scan that is
+        /// still running is cancelled; the images shown are replaced unless
+        /// AddImageScope.AddAtEndSetting is set.
+        /// </summary>
+        public void AddImageSet(string folder)
+        {
+            folderScanner.Cancel();
+            if (!AddImageScope.AddAtEndSetting)
+                ClearImages();
+            folderScanner.Start(folder);
+        }
+
+        /// <summary>
+        /// Adds one image and updates the layout and counts at once; callable from any thread.
+        /// </summary>
+        public void AddImage(string imageFileName)
+        {
+            AddImage(imageFileName, true);
+        }
+
+        private void AddImage(string imageFileName, bool doResync)
+        {
+            if (InvokeRequired)
+            {
+                Invoke(new DelegateAddImage(AddImage), imageFileName, doResync);
+                return;
+            }
+            ImageControl image = new ImageControl { ImageFileName = Path.GetFileName(imageFileName) };
+            image.ImagePath = imageFileName;
+            image.Initialize();
+            AddImageControl(image, doResync);
+        }
+
+        private void AddImageControl(ImageControl image, bool doResync)
+        {
+            image.SetImageSize(imageSize);
+            image.MouseDown += OnSelectionMouseDown;
+            image.MouseMove += OnSelectionMouseMove;
+            image.MouseUp += OnSelectionMouseUp;
+            image.DoubleClick += (sender, e) => Accept(image);
+            image.ImageKeyDown += e => e.Handled = HandleKey(e.KeyData);
+            int index = imageControls.Count;
+            imageControls.Add(image);
+            fileNames.Add(image.ImagePath);
+            indexByFileName[image.ImagePath] = index;
+            fileNameByIndex[index] = image.ImagePath;
+            flowLayoutPanel.Controls.Add(image);
+            grid.Add(image);
+            if (doResync)
+                CheckPages();
+        }
+
+        private void ClearImages()
+        {
+            using (new Suspension(flowLayoutPanel.SuspendLayout, flowLayoutPanel.ResumeLayout))
+                flowLayoutPanel.Controls.Clear();
+            grid.Dispose();
+            grid = new LightBoxGrid(this, countColumns);
+            imageControls.Clear();
+            fileNames.Clear();
+            indexByFileName.Clear();
+            fileNameByIndex.Clear();
+            activeImageControl = null;
+            currentIndex = 0;
+            current = null;
+            CountSelectedImages = 0;
+        }
+
+        /// <summary>
+        /// Stores the colour and paints the background and the thumbnails in it.
+        /// </summary>
+        public void SetBackgroundColor(Color color)
+        {
+            BackgroundColor = color;
+            BackColor = lightBoxPanel.BackColor = flowLayoutPanel.BackColor = color;
+            foreach (ImageControl image in imageControls)
+                image.BackColor = color;
+        }
+
+        private void OnScrolled()
+        {
+            if (isScrolling)
+                return;
+            isScrolling = true;
+            CheckPages();
+            isScrolling = false;
+        }
+
+        /// <summary>
+        /// Works out the columns from the width, the visible rows and the pages, raises PagesChanged
+        /// when the page count or the current page changed and CountImagesChanged when the counts
+        /// changed (or always with reportCounts), and asks ImageProvider for more images when the
+        /// last loaded row is visible.
+        /// </summary>
+        private void CheckPages(bool reportCounts = false)
+        {
+            if (isAddingImages)
+                return;
+            int width = imageSize + 2 * ImageControl.HorizontalMargin;
+            int columns = Math.Max(1, (lightBoxPanel.ClientSize.Width - SystemInformation.VerticalScrollBarWidth) / width);
+            if (columns != countColumns)
+            {
+                countColumns = columns;
+                grid = new LightBoxGrid(this, columns);
+                foreach (ImageControl image in imageControls)
+                    grid.Add(image);
+            }
+            flowLayoutPanel.Size = new Size(columns * width, grid.CountRows * (FirstImage?.Height ?? 0));
+            int completely = 0, partly = 0, height = lightBoxPanel.ClientSize.Height;
+            foreach (LightBoxRow row in grid.Rows)
+            {
+                int top = flowLayoutPanel.Top + row.FirstImage.Top, bottom = top + row.FirstImage.Height;
+                row.IsCompletelyVisible = top >= 0 && bottom <= height;
+                row.IsPartlyVisible = !row.IsCompletelyVisible && bottom > 0 && top < height;
+                foreach (ImageControl image in row.Images)
+                {
+                    image.IsCompletelyVisible = row.IsCompletelyVisible;
+                    image.IsPartlyVisible = row.IsPartlyVisible;
+                }
+                completely += row.IsCompletelyVisible ? 1 : 0;
+                partly += row.IsPartlyVisible ? 1 : 0;
+            }
+            countRowsCompletelyVisible = completely;
+            countRowsPartlyVisible = partly;
+            int perPage = CountRowsPerPage * columns, pages = (imageControls.Count + perPage - 1) / perPage;
+            reportCounts |= imageControls.Count != countImages || grid.CountRows != countRows || pages != CountPages || perPage != CountImagesPerPage;
+            bool pagesChanged = pages != CountPages;
+            countImages = imageControls.Count;
+            countRows = grid.CountRows;
+            CountPages = pages;
+            CountImagesPerPage = perPage;
+            Page page = CurrentPage;
+            if (pagesChanged || page.Number != lastPageNumber)
+            {
+                lastPageNumber = page.Number;
+                PagesChanged?.Invoke(pages, page);
+            }
+            if (reportCounts)
+                CountImagesChanged?.Invoke(countImages, countRows, pages, perPage);
+            if (grid.CountRows > 0 && grid[MaxLoadedRowIndex].IsVisible)
+                LoadImageBoxRows();
+        }
+
+        /// <summary>
+        /// Asks ImageProvider for the next VirtualImageWindowSize images, once at a time and only
+        /// while the previous window came in full.
+        /// </summary>
+        private void LoadImageBoxRows()
+        {
+            if (isLoading || imageProvider == null || CountLoadedImages < countImagesExpectedFromQuery)
+                return;
+            isLoading = true;
+            countImagesExpectedFromQuery = CountLoadedImages + VirtualImageWindowSize;
+            try
+            {
+                imageProvider(VirtualImageWindowSize, CountLoadedImages + 1);
+            }
+            finally
+            {
+                isLoading = false;
+            }
+            CheckPages();
+        }
+
+        internal void HoverImage(ImageControl image)
+        {
+            ActiveImageControl = image;
+            string text = imageTooltipConverter != null ? imageTooltipConverter(image.ImagePath) : image.ImagePath;
+            if (!disableTooltips)
+                toolTip.SetToolTip(image, text);
+            ControlHovered?.Invoke(text);
+        }
+
+        internal void UpdateSelection()
+        {
+            if (!isMultiSelecting)
+                CountSelectedImages = SelectedImages.Count();
+        }
+
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            return HandleKey(keyData) || base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        /// <summary>
+        /// Arrows, PageUp/PageDown, Home/End move the active image; Enter accepts it.
+        /// </summary>
+        private bool HandleKey(Keys keyData)
+        {
+            if (imageControls.Count == 0)
+                return false;
+            if (keyData == Keys.Enter)
+            {
+                Accept(activeImageControl);
+                return true;
+            }
+            ImageControl active = activeImageControl ?? FirstVisibleImage ?? FirstImage;
+            ActiveImageControl = active;
+            ImageControl target;
+            switch (keyData)
+            {
+                case Keys.Left: target = ActiveImageLeftImage ?? ActiveImageTopContinuationImage; break;
+                case Keys.Right: target = ActiveImageRightImage ?? ActiveImageBottomContinuationImage; break;
+                case Keys.Up: target = ActiveImageTopImage; break;
+                case Keys.Down: target = ActiveImageBottomImage; break;
+                case Keys.PageUp: target = imageControls[Math.Max(0, active.GridIndex - CountImagesPerPage)]; break;
+                case Keys.PageDown: target = imageControls[Math.Min(imageControls.Count - 1, active.GridIndex + CountImagesPerPage)]; break;
+                case Keys.Home: target = FirstImage; break;
+                case Keys.End: target = LastImage; break;
+                default: return false;
+            }
+            MoveActiveImage(target ?? active, keyData == Keys.PageUp || keyData == Keys.PageDown);
+            return true;
+        }
+
+        /// <summary>
+        /// Makes the image active and scrolls it into view; a page jump puts its row RowOffset rows
+        /// below the top.
+        /// </summary>
+        private void MoveActiveImage(ImageControl image, bool pageJump)
+        {
+            ActiveImageControl = image;
+            int scrolled = -lightBoxPanel.AutoScrollPosition.Y, height = lightBoxPanel.ClientSize.Height;
+            if (pageJump)
+                lightBoxPanel.AutoScrollPosition = new Point(0, image.Top - rowOffset * image.Height);
+            else if (image.Top < scrolled)
+                lightBoxPanel.AutoScrollPosition = new Point(0, image.Top);
+            else if (image.Bottom > scrolled + height)
+                lightBoxPanel.AutoScrollPosition = new Point(0, image.Bottom - height);
+            OnScrolled();
+        }
+
+        private Point SelectionPoint(object sender, MouseEventArgs e)
+        {
+            return flowLayoutPanel.PointToClient(((Control)sender).PointToScreen(e.Location));
+        }
+
+        private void OnSelectionMouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Left)
+                return;
+            isMouseDown = true;
+            mouseDownLocation = SelectionPoint(sender, e);
+        }
+
+        private void OnSelectionMouseMove(object sender, MouseEventArgs e)
+        {
+            if (!isMouseDown)
+                return;
+            if (isSelecting)
+                ControlPaint.DrawReversibleFrame(flowLayoutPanel.RectangleToScreen(selectionRectangle), BackColor, FrameStyle.Dashed);
+            mouseLocation = SelectionPoint(sender, e);
+            selectionRectangle = Rectangle.FromLTRB(Math.Min(mouseDownLocation.X, mouseLocation.X), Math.Min(mouseDownLocation.Y, mouseLocation.Y), Math.Max(mouseDownLocation.X, mouseLocation.X), Math.Max(mouseDownLocation.Y, mouseLocation.Y));
+            isSelecting |= selectionRectangle.Width > SystemInformation.DragSize.Width || selectionRectangle.Height > SystemInformation.DragSize.Height;
+            if (isSelecting)
+                ControlPaint.DrawReversibleFrame(flowLayoutPanel.RectangleToScreen(selectionRectangle), BackColor, FrameStyle.Dashed);
+        }
+
+        private void OnSelectionMouseUp(object sender, MouseEventArgs e)
+        {
+            if (isSelecting)
+            {
+                ControlPaint.DrawReversibleFrame(flowLayoutPanel.RectangleToScreen(selectionRectangle), BackColor, FrameStyle.Dashed);
+                SelectRectangle(selectionRectangle, (ModifierKeys & Keys.Control) != 0);
+            }
+            isMouseDown = isSelecting = false;
+        }
+
+        /// <summary>
+        /// Selects the images that the rubber band touches; the earlier selection is kept with Ctrl
+        /// and replaced without it.
+        /// </summary>
+        internal void SelectRectangle(Rectangle rectangle, bool keepSelection)
+        {
+            isMultiSelecting = true;
+            foreach (ImageControl image in imageControls)
+                if (rectangle.IntersectsWith(image.Bounds) || !keepSelection)
+                    image.IsSelected = rectangle.IntersectsWith(image.Bounds);
+            isMultiSelecting = false;
+            UpdateSelection();
+        }
+
+        /// <summary>
+        /// What a double-click or Enter on an image does, in this order: select, accept many,
+        /// accept one, else view.
+        /// </summary>
+        private void Accept(ImageControl image)
+        {
+            if (image == null)
+                return;
+            if (oneImageSelectedHandler != null)
+            {
+                oneImageSelectedHandler(image.ImagePath);
+                RequestClose?.Invoke();
+            }
+            else if (AcceptMultipleImages && manyImageAcceptedHandler != null && SelectedImages.Any())
+            {
+                manyImageAcceptedHandler(SelectedImageFileNames.ToList());
+                if (closeOnAccept)
+                    RequestClose?.Invoke();
+            }
+            else if (AcceptSingleImages && oneImageAcceptedHandler != null)
+            {
+                oneImageAcceptedHandler(image.ImagePath);
+                if (closeOnAccept)
+                    RequestClose?.Invoke();
+            }
+            else
+                View(image);
+        }
+
+        private void View(ImageControl image)
+        {
+            Current = image.ImagePath;
+            using (imageDialog = new ImageDialog(this))
+                if (imageDialog.ShowDialog(FindForm()) == DialogResult.OK)
+                    AfterHandover();
+        }
+
+        /// <summary>
+        /// Hands Current over to SingleImageHandedOverHandler; returns whether it was taken.
+        /// </summary>
+        public bool DoHandover()
+        {
+            if (singleImageHandedOverHandler == null || !singleImageHandedOverHandler(current))
+                return false;
+            AfterHandover();
+            return true;
+        }
+
+        private void AfterHandover()
+        {
+            if (queryHandedOverHandler != null && !queryHandedOverHandler(true))
+                RequestClose?.Invoke();
+        }
+
+        public void Navigate(bool previous)
+        {
+            if (previous ? !HasPreviousImage : !HasNextImage)
+                return;
+            Current = fileNameByIndex[currentIndex + (previous ? -1 : 1)];
+            MoveActiveImage(imageControls[currentIndex], false);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                components.Dispose();
+            base.Dispose(disposing);
+        }
 
         /// <summary>
         /// A page's worth of images in the LightBox
@@ -573,17 +1046,24 @@ namespace com.mivenia.framework
 
             private int Max { get; set; }
 
-            public string Description { get; }
+            public string Description => $"Page {Number} ({NumberMin}-{NumberMax})";
 
             /// <summary>
-            /// Get-only auto-property, separate from the number field, so a value written to the
-            /// field does not show up here.
+            /// The 1-based page number, 0 when there are no images.
             /// </summary>
-            public int Number { get; }
+            public int Number => number;
 
-            public int NumberMin { get; }
+            public int NumberMin => Min;
 
-            public int NumberMax { get; }
+            public int NumberMax => Max;
+
+            internal Page(int number, int size, int countImages)
+            {
+                this.number = number;
+                this.size = size;
+                Max = Math.Min(number * size, countImages);
+                Min = number == 0 ? 0 : (number - 1) * size + 1;
+            }
         }
 
         /// <summary>
@@ -621,6 +1101,34 @@ namespace com.mivenia.framework
             /// Initially the class was called LightBoxState, but for this new purpose we needed something more generic
             /// </summary>
             public static bool AddAtEndSetting { get; set; }
+
+            /// <summary>
+            /// Scopes nest; only the outermost one hides the grid (when coverUp) and suspends its
+            /// layout, and its Dispose shows it again and reports the counts once.
+            /// </summary>
+            public AddImageScope(LightBox parent, bool coverUp)
+            {
+                opParent = parent;
+                opCoverUp = coverUp;
+                if (AddImageDepth++ > 0)
+                    return;
+                parent.isAddingImages = true;
+                parent.flowLayoutPanel.SuspendLayout();
+                if (coverUp)
+                    parent.flowLayoutPanel.Visible = false;
+            }
+
+            public void Dispose()
+            {
+                if (--AddImageDepth > 0)
+                    return;
+                opParent.flowLayoutPanel.ResumeLayout(true);
+                if (opCoverUp)
+                    opParent.flowLayoutPanel.Visible = true;
+                opParent.isAddingImages = false;
+                opParent.CheckPages(true);
+                opParent.AddImageSetFinished?.Invoke();
+            }
         }
 
         /// <summary>
@@ -669,12 +1177,12 @@ namespace com.mivenia.framework
             /// <summary>
             /// Rows currently loaded
             /// </summary>
-            public int CountRows { get; }
+            public int CountRows => rows.Count;
 
             /// <summary>
             /// Images currently loaded. For performance, we keep these as counters and don't traverse the Grid all the time.
             /// </summary>
-            public int CountLoadedImages { get; }
+            public int CountLoadedImages => imagesByIndex.Count;
 
             private int LastQueryIndex { get; }
 
@@ -699,6 +1207,44 @@ namespace com.mivenia.framework
                 // caller is still enumerating makes the enumerator throw.
                 get { foreach (LightBoxRow temp in rows) yield return temp; }
             }
+
+            public LightBoxGrid(LightBox owner, int countColumns)
+            {
+                this.owner = owner;
+                this.countColumns = countColumns;
+                imagesByIndex = new Dictionary<int, ImageControl>();
+                rows = new List<LightBoxRow>();
+            }
+
+            /// <summary>
+            /// Appends the image, starting a new row when the current one is complete, and sets
+            /// its GridIndex, RowIndex and ColumnIndex.
+            /// </summary>
+            public void Add(ImageControl image)
+            {
+                if (currentRow == null || currentRow.IsComplete)
+                {
+                    currentRow = new LightBoxRow(owner, countColumns) { RowIndex = rows.Count };
+                    rows.Add(currentRow);
+                }
+                image.GridIndex = imagesByIndex.Count;
+                image.RowIndex = currentRow.RowIndex;
+                imagesByIndex[image.GridIndex] = image;
+                currentRow.Add(image);
+            }
+
+            public void Dispose()
+            {
+                if (isDisposed)
+                    return;
+                isDisposed = true;
+                foreach (LightBoxRow row in rows)
+                    row.Dispose();
+                foreach (ImageControl image in imagesByIndex.Values)
+                    image.Dispose();
+                rows.Clear();
+                imagesByIndex.Clear();
+            }
         }
 
         /// <summary>
@@ -711,7 +1257,7 @@ namespace com.mivenia.framework
             /// <summary>
             /// Static, so every FolderScanner instance locks on the same object.
             /// </summary>
-            private static readonly object syncRoot;
+            private static readonly object syncRoot = new object();
 
             public event AddImageSetStartEvent AddImageSetStarted;
 
@@ -727,6 +1273,53 @@ namespace com.mivenia.framework
             /// and as such the issue is taken care of. It uses this property of the lock object to check up on the Cancel-flag.
             /// </summary>
             public bool CancelScanning { private get; set; }
+
+            public FolderScanner(LightBox owner)
+            {
+                this.owner = owner;
+            }
+
+            public void Start(string folder)
+            {
+                CancelScanning = false;
+                owner.addImageThread = new Thread(() => Scan(folder)) { IsBackground = true };
+                owner.addImageThread.Start();
+            }
+
+            /// <summary>
+            /// Cancels a scan that is still running and waits for it, handling the calls it makes
+            /// through Invoke meanwhile.
+            /// </summary>
+            public void Cancel()
+            {
+                CancelScanning = true;
+                while (owner.addImageThread != null && !owner.addImageThread.Join(10))
+                    Application.DoEvents();
+            }
+
+            private void Scan(string folder)
+            {
+                AddImageSetStarted?.Invoke();
+                try
+                {
+                    foreach (string file in Directory.GetFiles(folder).Where(IsImageFile).OrderBy(file => file, StringComparer.OrdinalIgnoreCase))
+                    {
+                        lock (syncRoot)
+                            if (CancelScanning)
+                                break;
+                        AddImageSetImageAdded?.Invoke(file);
+                    }
+                }
+                finally
+                {
+                    AddImageSetFinished2?.Invoke();
+                }
+            }
+
+            private static bool IsImageFile(string file)
+            {
+                return new[] { ".bmp", ".gif", ".jpg", ".jpeg", ".png", ".tif", ".tiff" }.Contains(Path.GetExtension(file).ToLowerInvariant());
+            }
         }
 
         /// <summary>
@@ -758,7 +1351,7 @@ namespace com.mivenia.framework
             /// <summary>
             /// True when the row holds as many images as its capacity.
             /// </summary>
-            public bool IsComplete { get; }
+            public bool IsComplete => countImages == capacity;
 
             /// <summary>
             /// The LightBox knows how big it is on the screen, so it settles this value. LightBoxRows don't know this.
@@ -770,7 +1363,7 @@ namespace com.mivenia.framework
             /// <summary>
             /// Check if the row's first image is visible. This doesn't guarantee that images in the rear are also visible, if the LightBox has been scrolled partly off to the left.
             /// </summary>
-            public bool IsVisible { get; }
+            public bool IsVisible => FirstImage != null && FirstImage.IsVisible;
 
             public IEnumerable<ImageControl> Images
             {
@@ -793,9 +1386,31 @@ namespace com.mivenia.framework
             /// <summary>
             /// Read from the row's own list, so an empty row has no last image.
             /// </summary>
-            internal ImageControl LastImage { get; }
+            internal ImageControl LastImage => countImages == 0 ? null : images[countImages - 1];
 
-            internal ImageControl FirstImage { get; }
+            internal ImageControl FirstImage => images.FirstOrDefault();
+
+            public LightBoxRow(LightBox owner, int capacity)
+            {
+                this.owner = owner;
+                this.capacity = capacity;
+                images = new List<ImageControl>();
+            }
+
+            /// <summary>
+            /// Appends the image and gives it the next 1-based column.
+            /// </summary>
+            public void Add(ImageControl image)
+            {
+                images.Add(image);
+                image.ColumnIndex = ++countImages;
+            }
+
+            public void Dispose()
+            {
+                images.Clear();
+                countImages = 0;
+            }
         }
     }
 }

@@ -9,5 +9,17 @@ namespace com.mivenia.framework
 		/// </summary>
 		private readonly Action suspendAction;
 		private readonly Action<bool> resumeAction;
+
+		public Suspension(Action suspend, Action<bool> resume)
+		{
+			suspendAction = suspend;
+			resumeAction = resume;
+			suspendAction();
+		}
+
+		public void Dispose()
+		{
+			resumeAction(true);
+		}
 	}
 }
