@@ -21,13 +21,6 @@ static class Program
         Form form = new Form { Text = "LightBoxDemo", Size = new Size(900, 600), KeyPreview = true };
         LightBox box = new LightBox { Dock = DockStyle.Fill };
         form.Controls.Add(box);
-        int option = Array.IndexOf(args, "--size");
-        if (option > 0)
-            ImageControl.DefaultImageSize = int.Parse(args[option + 1]);
-        option = Array.IndexOf(args, "--color");
-        if (option > 0)
-            ImageControl.BackgroundColor = Color.FromName(args[option + 1]);
-
         box.AddImageSetFinished += () => Print("AddImageSetFinished");
         box.CountImagesChanged += (images, rows, pages, perPage) => Print("CountImagesChanged", images, rows, pages, perPage);
         box.PagesChanged += (pages, page) => Print("PagesChanged", pages, page.Description);
@@ -36,6 +29,12 @@ static class Program
         box.CountSelectedImagesChanged += count => Print("CountSelectedImagesChanged", count);
         box.ImageSizeChanged += size => Print("ImageSizeChanged", size);
         box.RequestClose += () => { Print("RequestClose"); form.Close(); };
+        int option = Array.IndexOf(args, "--size");
+        if (option > 0)
+            ImageControl.DefaultImageSize = int.Parse(args[option + 1]);
+        option = Array.IndexOf(args, "--color");
+        if (option > 0)
+            ImageControl.BackgroundColor = Color.FromName(args[option + 1]);
         box.CloseOnAccept = has("--close-on-accept");
         if (has("--select"))
             box.OneImageSelectedHandler = file => Print("OneImageSelectedHandler", file);

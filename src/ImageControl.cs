@@ -158,13 +158,14 @@ namespace com.mivenia.framework
         }
 
         /// <summary>
-        /// The thumbnail is read on the first paint, so only images that are shown are read.
+        /// The thumbnail is read on the first paint while the LightBox counts the control as
+        /// visible, so only images that are shown are read.
         /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
             Rectangle frame = new Rectangle(HorizontalMargin + 2, VerticalMargin + 2, Width - 2 * HorizontalMargin - 5, Height - 2 * VerticalMargin - checkBoxPhoto.Height - 5);
-            if (!loaded && !loading)
+            if (!loaded && !loading && IsVisible)
                 LoadThumbnail(Rectangle.Inflate(frame, -2, -2).Size);
             using (Pen pen = IsActive ? new Pen(SystemColors.Highlight, 3) : IsHovered ? new Pen(SystemColors.HotTrack, 3) : new Pen(Color.Gray))
                 e.Graphics.DrawRectangle(pen, frame);

@@ -792,6 +792,8 @@ namespace com.mivenia.framework
                 {
                     image.IsCompletelyVisible = row.IsCompletelyVisible;
                     image.IsPartlyVisible = row.IsPartlyVisible;
+                    if (image.IsVisible && image.Image == null)
+                        image.Invalidate();
                 }
                 completely += row.IsCompletelyVisible ? 1 : 0;
                 partly += row.IsPartlyVisible ? 1 : 0;
