@@ -872,8 +872,9 @@ namespace com.mivenia.framework
                 Accept(activeImageControl);
                 return true;
             }
-            ImageControl active = activeImageControl ?? FirstVisibleImage ?? FirstImage;
-            ActiveImageControl = active;
+            if (Array.IndexOf(new[] { Keys.Left, Keys.Right, Keys.Up, Keys.Down, Keys.PageUp, Keys.PageDown, Keys.Home, Keys.End }, keyData) < 0)
+                return false;
+            ImageControl active = ActiveImageControl = activeImageControl ?? FirstVisibleImage ?? FirstImage;
             ImageControl target;
             switch (keyData)
             {
@@ -884,8 +885,7 @@ namespace com.mivenia.framework
                 case Keys.PageUp: target = imageControls[Math.Max(0, active.GridIndex - CountImagesPerPage)]; break;
                 case Keys.PageDown: target = imageControls[Math.Min(imageControls.Count - 1, active.GridIndex + CountImagesPerPage)]; break;
                 case Keys.Home: target = FirstImage; break;
-                case Keys.End: target = LastImage; break;
-                default: return false;
+                default: target = LastImage; break;
             }
             MoveActiveImage(target ?? active, keyData == Keys.PageUp || keyData == Keys.PageDown);
             return true;

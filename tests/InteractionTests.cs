@@ -48,6 +48,8 @@ public class InteractionTests
         Assert.Equal(8, box.CountImagesPerPage);
         List<int> active = new List<int>();
         box.ActiveImageChanged += number => active.Add(number);
+        Helpers.Key(images[0], Keys.A);
+        Assert.Null(box.ActiveImageControl);
         Keys[] keys = { Keys.Right, Keys.End, Keys.Right, Keys.Left, Keys.Left, Keys.Down, Keys.Right, Keys.Up, Keys.Down, Keys.Home, Keys.Left, Keys.PageDown, Keys.PageUp };
         List<int> positions = new List<int>();
         foreach (Keys key in keys)
