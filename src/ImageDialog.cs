@@ -79,17 +79,25 @@ namespace com.mivenia.framework
 			}
 			pictureBox.Image = currentImage;
 			last?.Dispose();
-			pictureBox.Bounds = new Rectangle(0, 0, ClientSize.Width, ClientSize.Height - 40);
+			FitPicture();
 			Text = Path.GetFileName(provider.Current);
 			previousButton.Enabled = provider.HasPreviousImage;
 			nextButton.Enabled = provider.HasNextImage;
+		}
+
+		/// <summary>
+		/// Puts the picture, unzoomed, into the area above the buttons.
+		/// </summary>
+		private void FitPicture()
+		{
+			pictureBox.Bounds = new Rectangle(0, 0, ClientSize.Width, ClientSize.Height - 40);
 		}
 
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);
 			if (pictureBox != null)
-				pictureBox.Bounds = new Rectangle(0, 0, ClientSize.Width, ClientSize.Height - 40);
+				FitPicture();
 		}
 
 		/// <summary>

@@ -659,12 +659,8 @@ namespace com.mivenia.framework
             };
             lightBoxPanel.Scroll += (sender, e) => OnScrolled();
             lightBoxPanel.MouseWheel += (sender, e) => OnScrolled();
-            lightBoxPanel.MouseDown += OnSelectionMouseDown;
-            lightBoxPanel.MouseMove += OnSelectionMouseMove;
-            lightBoxPanel.MouseUp += OnSelectionMouseUp;
-            flowLayoutPanel.MouseDown += OnSelectionMouseDown;
-            flowLayoutPanel.MouseMove += OnSelectionMouseMove;
-            flowLayoutPanel.MouseUp += OnSelectionMouseUp;
+            ListenForRubberBand(lightBoxPanel);
+            ListenForRubberBand(flowLayoutPanel);
             lightBoxPanel.Controls.Add(flowLayoutPanel);
             Controls.Add(lightBoxPanel);
             folderScanner = new FolderScanner(this);
@@ -710,9 +706,7 @@ namespace com.mivenia.framework
         private void AddImageControl(ImageControl image, bool doResync)
         {
             image.SetImageSize(imageSize);
-            image.MouseDown += OnSelectionMouseDown;
-            image.MouseMove += OnSelectionMouseMove;
-            image.MouseUp += OnSelectionMouseUp;
+            ListenForRubberBand(image);
             image.DoubleClick += (sender, e) => Accept(image);
             image.ImageKeyDown += e => e.Handled = HandleKey(e.KeyData);
             int index = imageControls.Count;
@@ -911,6 +905,16 @@ namespace com.mivenia.framework
         private Point SelectionPoint(object sender, MouseEventArgs e)
         {
             return flowLayoutPanel.PointToClient(((Control)sender).PointToScreen(e.Location));
+        }
+
+        /// <summary>
+        /// A rubber band can start on the background or on a thumbnail.
+        /// </summary>
+        private void ListenForRubberBand(Control control)
+        {
+            control.MouseDown += OnSelectionMouseDown;
+            control.MouseMove += OnSelectionMouseMove;
+            control.MouseUp += OnSelectionMouseUp;
         }
 
         private void OnSelectionMouseDown(object sender, MouseEventArgs e)
