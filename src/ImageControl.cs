@@ -1,5 +1,3 @@
-using com.mivenia.framework;
-using com.mivenia;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -55,9 +53,9 @@ namespace com.mivenia.framework
                 defaultImageSize = value;
             }
         }
-        public Image Image { get { return loadImage; } set { loadImage = value; } }
+        public Image Image { get { return image; } set { image = value; } }
 
-        private Image loadImage;
+        private Image image;
         /// <summary>
         /// The flag behind this property is static, so setting it on one control changes it for
         /// every ImageControl. Turning it on clears the path and image; turning it off restores
@@ -151,8 +149,8 @@ namespace com.mivenia.framework
         internal void SetImageSize(int size)
         {
             Size = new Size(size + 2 * HorizontalMargin, size + 2 * VerticalMargin + checkBoxPhoto.Height);
-            loadImage?.Dispose();
-            loadImage = null;
+            image?.Dispose();
+            image = null;
             loaded = false;
             Invalidate();
         }
@@ -169,8 +167,8 @@ namespace com.mivenia.framework
                 LoadThumbnail(Rectangle.Inflate(frame, -2, -2).Size);
             using (Pen pen = IsActive ? new Pen(SystemColors.Highlight, 3) : IsHovered ? new Pen(SystemColors.HotTrack, 3) : new Pen(Color.Gray))
                 e.Graphics.DrawRectangle(pen, frame);
-            if (loadImage != null)
-                e.Graphics.DrawImage(loadImage, frame.X + (frame.Width - loadImage.Width) / 2 + 1, frame.Y + (frame.Height - loadImage.Height) / 2 + 1, loadImage.Width, loadImage.Height);
+            if (image != null)
+                e.Graphics.DrawImage(image, frame.X + (frame.Width - image.Width) / 2 + 1, frame.Y + (frame.Height - image.Height) / 2 + 1, image.Width, image.Height);
         }
 
         private void LoadThumbnail(Size fit)
@@ -178,16 +176,16 @@ namespace com.mivenia.framework
             loading = true;
             try
             {
-                using (Image image = Image.FromFile(ImagePath))
+                using (Image source = Image.FromFile(ImagePath))
                 {
-                    double scale = Math.Min((double)fit.Width / image.Width, (double)fit.Height / image.Height);
-                    loadImage = new Bitmap(image, Math.Max(1, (int)(image.Width * scale)), Math.Max(1, (int)(image.Height * scale)));
+                    double scale = Math.Min((double)fit.Width / source.Width, (double)fit.Height / source.Height);
+                    image = new Bitmap(source, Math.Max(1, (int)(source.Width * scale)), Math.Max(1, (int)(source.Height * scale)));
                 }
             }
             catch (Exception)
             {
                 // A file that cannot be read leaves an empty frame.
-                loadImage = null;
+                image = null;
             }
             loading = false;
             loaded = true;
@@ -222,7 +220,7 @@ namespace com.mivenia.framework
         {
             if (disposing)
             {
-                loadImage?.Dispose();
+                image?.Dispose();
                 components.Dispose();
             }
             base.Dispose(disposing);
