@@ -283,7 +283,7 @@ namespace com.mivenia.framework
         public bool IsAttachedToQuery => imageProvider != null;
 
         /// <summary>
-        /// When the scrollbar has been pushed to a spot where it has to load images that are not loaded yet, it calls the method indirectly loadImageBoxRows to ask
+        /// When the scrollbar has been pushed to a spot where it has to load images that are not loaded yet, it calls the method indirectly LoadImageBoxRows to ask
         /// the query for more images
         /// </summary>
         public ProvideImageHandler ImageProvider
@@ -666,7 +666,7 @@ namespace com.mivenia.framework
             folderScanner = new FolderScanner(this);
             folderScanner.AddImageSetStarted += () => Invoke(new VoidMethodDelegate(() => addImageSetScope = new AddImageScope(this, true)));
             folderScanner.AddImageSetImageAdded += imageFileName => Invoke(new DelegateAddImage(AddImage), imageFileName, false);
-            folderScanner.AddImageSetFinished2 += () => Invoke(new VoidMethodDelegate(() => addImageSetScope.Dispose()));
+            folderScanner.AddImageSetFinished += () => Invoke(new VoidMethodDelegate(() => addImageSetScope.Dispose()));
         }
 
         /// <summary>
@@ -1085,12 +1085,12 @@ namespace com.mivenia.framework
             private AddImageScope opInstance;
             private static AddImageDelegate opIntro;
             private static bool opOutro;
-            private readonly bool opCoverUp;
+            private readonly bool coverUp;
 
             /// <summary>
             /// The LightBox this scope covers while images are being added.
             /// </summary>
-            private readonly LightBox opParent;
+            private readonly LightBox parent;
 
             /// <summary>
             /// Static as well, so two LightBoxes that add images at the same time share this
@@ -1114,8 +1114,8 @@ namespace com.mivenia.framework
             /// </summary>
             public AddImageScope(LightBox parent, bool coverUp)
             {
-                opParent = parent;
-                opCoverUp = coverUp;
+                this.parent = parent;
+                this.coverUp = coverUp;
                 if (AddImageDepth++ > 0)
                     return;
                 parent.isAddingImages = true;
@@ -1128,12 +1128,12 @@ namespace com.mivenia.framework
             {
                 if (--AddImageDepth > 0)
                     return;
-                opParent.flowLayoutPanel.ResumeLayout(true);
-                if (opCoverUp)
-                    opParent.flowLayoutPanel.Visible = true;
-                opParent.isAddingImages = false;
-                opParent.CheckPages(true);
-                opParent.AddImageSetFinished?.Invoke();
+                parent.flowLayoutPanel.ResumeLayout(true);
+                if (coverUp)
+                    parent.flowLayoutPanel.Visible = true;
+                parent.isAddingImages = false;
+                parent.CheckPages(true);
+                parent.AddImageSetFinished?.Invoke();
             }
         }
 
@@ -1211,7 +1211,7 @@ namespace com.mivenia.framework
             {
                 // Yields rows one at a time over the live list, so adding or removing rows while a
                 // caller is still enumerating makes the enumerator throw.
-                get { foreach (LightBoxRow temp in rows) yield return temp; }
+                get { foreach (LightBoxRow row in rows) yield return row; }
             }
 
             public LightBoxGrid(LightBox owner, int countColumns)
@@ -1269,10 +1269,7 @@ namespace com.mivenia.framework
 
             public event AddImageSetAddImageEvent AddImageSetImageAdded;
 
-            /// <summary>
-            /// Ends in 2 to keep it apart from the LightBox event AddImageSetFinished.
-            /// </summary>
-            public event AddImageSetFinishedEvent AddImageSetFinished2;
+            public event AddImageSetFinishedEvent AddImageSetFinished;
 
             /// <summary>
             /// If this is true the background thread terminates ASAP, leaving the queue even. The background thread watches The lock object before it reads the next image,
@@ -1318,7 +1315,7 @@ namespace com.mivenia.framework
                 }
                 finally
                 {
-                    AddImageSetFinished2?.Invoke();
+                    AddImageSetFinished?.Invoke();
                 }
             }
 
